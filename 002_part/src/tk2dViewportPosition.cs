@@ -1,0 +1,35 @@
+/*
+ * Places the object at a viewport point of the main camera plus a world offset, at start and every
+ * frame unless UpdateEachFrame is off, in the editor too.
+ */
+using UnityEngine;
+
+[ExecuteInEditMode]
+class tk2dViewportPosition : MonoBehaviour
+{
+    public Vector3 positionViewport = new Vector3(0,0,0);
+    public Vector3 positionOffset = new Vector3(0,0,0);
+
+    public bool UpdateEachFrame = true;
+
+    public void Commit()
+    {
+        // The viewport z is the distance in front of the camera; e.g. (1, 1, 10) is the top-right
+        // corner 10 units away.
+        transform.position = Camera.main.ViewportToWorldPoint(positionViewport) + positionOffset;
+    }
+	
+	// Use this for initialization
+	void Start ()
+	{
+        Commit();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (!UpdateEachFrame)
+            return;
+        
+        Commit();
+	}
+}
