@@ -93,7 +93,7 @@ public class Menu : MonoBehaviour
 	IEnumerator FadeIn()
 	{
 		yield return DalrilinOverlay.FadeIn();
-		DalrilinAd.ShowBanner(AdMobBanner.Anchor.TOP);
+		DalrilinAd.ShowBanner(AdMobBanner.Anchor.Top);
 	}
 
 	private IEnumerator WaitForEscape()

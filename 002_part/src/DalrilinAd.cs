@@ -217,8 +217,8 @@ public class DalrilinAd : DalrilinSingleton<DalrilinAd>, ITapForTapInterstitial 
 		// The popup counts as active from this point, so ShowPopup does not run twice during the
 		// slide-in.
 		Instance.adMobPopup.enabled = true;
-        // With Unspecified the popup appears in place, with no slide.
-        if (Instance.adMobPopupAppearFrom == DalrilinScreen.Side.Unspecified) {
+        // With Center the popup appears in place, with no slide.
+        if (Instance.adMobPopupAppearFrom == DalrilinScreen.Side.Center) {
             Instance.adMobPopup.transform.localPosition = Instance.adMobPopupPosition;
         } else {
             DalrilinLerp.Move(Instance.adMobPopup.transform, DalrilinScreen.ScreenSideToOffscreenWorldPoint(Instance.adMobPopupAppearFrom), Instance.adMobPopupPosition, DalrilinLerp.Type.Deceleration, 0.5f, false, true);
@@ -228,7 +228,7 @@ public class DalrilinAd : DalrilinSingleton<DalrilinAd>, ITapForTapInterstitial 
     public static void HidePopup () {
         if (!IsPopupActive) return;
         
-		if (Instance.adMobPopupAppearFrom == DalrilinScreen.Side.Unspecified) {
+		if (Instance.adMobPopupAppearFrom == DalrilinScreen.Side.Center) {
 			Instance.adMobPopup.enabled = false;
 		} else {
 			// Stops any slide still running, so a slide-in and a slide-out never fight over the
