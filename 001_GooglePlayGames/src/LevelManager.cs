@@ -58,7 +58,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 			new int[] { 1, 2, 3, 4 });
 		animals.Shuffle();
 		groups.Shuffle();
-		StartCoroutine(DalrilinOverlay.FadeIn());
+		DalrilinOverlay.FadeIn();
 		StartCoroutine(Play(animals, groups));
 	}
 

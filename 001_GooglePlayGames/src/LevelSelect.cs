@@ -26,7 +26,7 @@ public class LevelSelect : MonoBehaviour
 		}
 		backButton.OnClick += Back;
 		StartCoroutine(WaitForEscape());
-		StartCoroutine(DalrilinOverlay.FadeIn());
+		DalrilinOverlay.FadeIn();
 	}
 
 	private IEnumerator WaitForEscape()
