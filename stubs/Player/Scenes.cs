@@ -197,8 +197,8 @@ public static class Scenes
 		manager.squirrelPrefab = BuildSquirrel();
 		var holes = Obj("Holes", manager.gameObject, 0, 0, 0);
 		float[] xs = level == 1 ? new float[] { -250, 250 } : new float[] { -400, 0, 400 };
-		float[] ys = level == 1 ? new float[] { -150 } : level <= 10 ? new float[] { 0, -230 } : new float[] { 60, -100, -260 };
-		float[] zs = level == 1 ? new float[] { -40 } : level <= 10 ? new float[] { -20, -60 } : new float[] { 0, -30, -60 };
+		float[] ys = level == 1 ? new float[] { -150 } : level == 2 ? new float[] { 0, -230 } : new float[] { 60, -100, -260 };
+		float[] zs = level == 1 ? new float[] { -40 } : level == 2 ? new float[] { -20, -60 } : new float[] { 0, -30, -60 };
 		int n = 0;
 		for (int row = 0; row < ys.Length; row++)
 		{

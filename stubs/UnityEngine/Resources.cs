@@ -19,7 +19,7 @@ namespace UnityEngine
 		/// other members fill its serialised fields. Null when there is no such file.</summary>
 		public static Object Load(string path)
 		{
-			string file = Path.Combine(Path.GetDirectoryName(typeof(Resources).Assembly.Location), "Resources", path + ".json");
+			string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", path + ".json");
 			if (!File.Exists(file))
 			{
 				return null;
