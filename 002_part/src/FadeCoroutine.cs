@@ -40,10 +40,8 @@ public class FadeCoroutine : MonoBehaviour
 	
 		List<tk2dTextMesh> textmeshes = new List<tk2dTextMesh>();
 
-		// Grab Sprites and Text
-		sprites.AddRange(gameObject.GetComponents<tk2dSprite>());
+		// Grab Sprites and Text (GetComponentsInChildren includes the object itself)
 		sprites.AddRange(gameObject.GetComponentsInChildren<tk2dSprite>());
-		textmeshes.AddRange(gameObject.GetComponents<tk2dTextMesh>());
 		textmeshes.AddRange(gameObject.GetComponentsInChildren<tk2dTextMesh>());
 		
 		while (sprites.Count > 0 || textmeshes.Count > 0)

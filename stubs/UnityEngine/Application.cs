@@ -31,7 +31,7 @@ namespace UnityEngine
 
 		public static NetworkReachability internetReachability
 		{
-			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+			get { return Host.Reachability; }
 		}
 
 		/// <summary>The app's files folder as on Android, under GAME_DATA_DIR (default

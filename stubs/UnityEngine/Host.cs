@@ -35,6 +35,9 @@ namespace UnityEngine
 			Input.Release(key);
 		}
 
+		/// <summary>What Application.internetReachability answers.</summary>
+		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
 		/// <summary>Input.mousePosition, in screen pixels.</summary>
 		public static Vector3 MousePosition { get; set; }
 
