@@ -4,9 +4,6 @@ public interface ITapForTapInterstitial
 {
 	void OnShow();
 	void OnDismiss();
-	void OnReceive();
-	void OnTap();
-	void OnFail(string error);
 }
 
 public interface ITapForTap

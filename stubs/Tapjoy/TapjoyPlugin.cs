@@ -5,10 +5,7 @@ using UnityEngine;
 
 public enum TapjoyViewType
 {
-	Offerwall,
-	FullScreenAd,
-	DailyReward,
-	Video
+	Offerwall
 }
 
 public static class TapjoyPlugin

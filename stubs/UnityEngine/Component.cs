@@ -1,6 +1,5 @@
 // Stands in for Unity's engine API: Component, Behaviour and MonoBehaviour, the parts of a game object;
 // scripts get their messages (Awake, Start, Update...) from the frame loop in Engine.cs.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -22,19 +21,9 @@ namespace UnityEngine
 			get { return owner.transform; }
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
 		public T GetComponent<T>() where T : Component
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public T[] GetComponents<T>() where T : Component
-		{
-			return owner.GetComponents<T>();
 		}
 
 		public T GetComponentInChildren<T>() where T : Component

@@ -108,10 +108,5 @@ namespace UnityEngine
 		{
 			return base.GetHashCode();
 		}
-
-		public override string ToString()
-		{
-			return destroyed ? "null" : name + " (" + GetType().FullName + ")";
-		}
 	}
 }

@@ -47,10 +47,5 @@ namespace UnityEngine
 			}
 			File.WriteAllLines(FilePath, lines.ToArray());
 		}
-
-		/// <summary>SetInt writes through, so there is nothing left to save.</summary>
-		public static void Save()
-		{
-		}
 	}
 }

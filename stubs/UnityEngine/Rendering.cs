@@ -39,7 +39,6 @@ namespace UnityEngine
 
 	public class TextMesh : Component
 	{
-		public string text = string.Empty;
 		public Color color = Color.white;
 	}
 
