@@ -16,7 +16,7 @@ public class HUD : SingletonBehaviour<HUD>
 	}
 
 	/// <summary>
-	/// Shows text under parent at local height y; it rises and fades out, then is destroyed.
+	/// Shows text under parent at local height y; it rises 60 units and fades out, then is destroyed.
 	/// </summary>
 	public void FloatText(string text, Transform parent, float y)
 	{
@@ -31,17 +31,8 @@ public class HUD : SingletonBehaviour<HUD>
 	private IEnumerator Float(tk2dTextMesh textMesh)
 	{
 		Vector3 from = textMesh.transform.localPosition;
-		float duration = 1f;
-		float lerpTime = 0;
-		while (lerpTime < duration)
-		{
-			lerpTime += Time.deltaTime;
-			float lerpFrac = Mathf.Clamp(lerpTime / duration, 0f, 1f);
-			// Rises 60 units and fades during the second half.
-			textMesh.transform.localPosition = from + new Vector3(0, 60 * lerpFrac, 0);
-			textMesh.color = new Color(1, 1, 1, Mathf.Min(1, 2 - 2 * lerpFrac));
-			yield return null;
-		}
+		DalrilinLerp.Colorize(textMesh, Color.white, new Color(1, 1, 1, 0), DalrilinLerp.Type.Acceleration, 1f, false);
+		yield return DalrilinLerp.Move(textMesh.transform, from, from + new Vector3(0, 60, 0), DalrilinLerp.Type.Deceleration, 1f, false, false);
 		Destroy(textMesh.gameObject);
 	}
 }
