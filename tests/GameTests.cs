@@ -144,15 +144,21 @@ static class G
 	}
 
 	/// <summary>
-	/// Opens the menu after a successful sign-in, so that it signs in as user by itself.
+	/// Opens the menu after a successful sign-in, so that it signs in as user by itself, and waits until the
+	/// server carries the name.
 	/// </summary>
 	public static void SignIn(string user, string name, bool nameTaken)
 	{
 		Environment.SetEnvironmentVariable("PLAYGAMES_USER", user);
-		Dalrilin.Name = name;
+		// The name goes to the server before the sign-in's own rename, each awaited: requests race otherwise.
+		DalrilinPrefs.Shared.String["Dalrilin:Name"] = name;
+		var rename = new DalrilinRequest();
+		rename["username"] = name;
+		Fw.Await(rename.Post("identify"));
 		DalrilinPrefs.Bool["PlayGamesNameChanged"] = nameTaken;
 		DalrilinPrefs.Bool["PlayGamesAuth"] = true;
 		Play.Load("1-Menu");
+		Play.Until(() => Server().Contains("name=\"" + Dalrilin.Name + "\""));
 	}
 
 	/// <summary>
