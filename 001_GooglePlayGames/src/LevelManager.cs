@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// Runs a level: sends the level's creatures out of free holes in groups, keeps the score, nuts and
@@ -94,18 +95,12 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 
 	private int FreeHole()
 	{
-		int free = 0;
+		List<int> free = new List<int>();
 		for (int i = 0; i < BusyHoles.Length; i++)
 		{
-			if (!BusyHoles[i]) free++;
+			if (!BusyHoles[i]) free.Add(i);
 		}
-		if (free == 0) return -1;
-		int pick = Random.Range(0, free);
-		for (int i = 0; i < BusyHoles.Length; i++)
-		{
-			if (!BusyHoles[i] && pick-- == 0) return i;
-		}
-		return -1;
+		return free.Count > 0 ? free.GetRandom() : -1;
 	}
 
 	private void Spawn(GameObject prefab, int hole)

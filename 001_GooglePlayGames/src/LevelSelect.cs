@@ -15,8 +15,7 @@ public class LevelSelect : MonoBehaviour
 		for (int i = 0; i < Game.Config.allLevelsData.Length; i++)
 		{
 			// The template stays hidden; each clone shows its level number, five to a row.
-			tk2dUIItem button = (tk2dUIItem)Instantiate(levelButton);
-			button.name = "Level " + (i + 1);
+			tk2dUIItem button = levelButton.gameObject.Clone("Level " + (i + 1)).GetComponent<tk2dUIItem>();
 			button.transform.parent = levelButton.transform.parent;
 			button.transform.localPosition = levelButton.transform.localPosition + new Vector3(i % 5 * 200, i / 5 * -200, 0);
 			button.gameObject.SetActive(true);

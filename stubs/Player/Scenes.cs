@@ -305,10 +305,7 @@ public static class Scenes
 		var sprite = go.AddComponent<T>();
 		sprite.CurrentSprite.name = name;
 		sprite.CurrentSprite.size = new Vector2(width, height);
-		if (go.GetComponent<Renderer>() == null)
-		{
-			go.AddComponent<MeshRenderer>();
-		}
+		go.UseComponent<MeshRenderer>();
 		return sprite;
 	}
 
@@ -316,10 +313,7 @@ public static class Scenes
 	{
 		var mesh = go.AddComponent<tk2dTextMesh>();
 		mesh.text = text;
-		if (go.GetComponent<Renderer>() == null)
-		{
-			go.AddComponent<MeshRenderer>();
-		}
+		go.UseComponent<MeshRenderer>();
 		return mesh;
 	}
 
