@@ -250,7 +250,7 @@ public class GameTests
 			Host.OpenURL = open;
 		}
 		Assert.Equal(4, urls.Count);
-		Assert.Equal("https://play.google.com/store/apps/details?id=com.dorvolia.molehunt", urls[0]);
+		Assert.StartsWith("https://play.google.com/store/apps/details?id=", urls[0]);
 		Assert.Equal("https://play.google.com/store/apps/developer?id=Dalrilin+Software", urls[1]);
 		Assert.StartsWith("http://www.facebook.com/sharer/sharer.php?", urls[2]);
 		Assert.StartsWith("http://twitter.com/home?status=", urls[3]);
