@@ -215,7 +215,7 @@ public class FrameworkTests
 		DalrilinAnalytics.Flush();
 		Play.Until(delegate { return ((IList)DalrilinPrefs.Object["DalrilinAnalytics:Log"]).Count == 0; });
 		var data = new System.Xml.XmlDocument();
-		data.LoadXml(File.ReadAllText(Path.Combine(Play.DataDir, "server.xml")));
+		data.LoadXml(G.Server());
 		Assert.NotNull(data.SelectSingleNode("//event[@key='e[F5Plain]']"));
 		Assert.Equal("3", data.SelectSingleNode("//event[@key='e[F5Obj][Level]']").InnerText);
 		Assert.Equal("value", data.SelectSingleNode("//event[@key='e[F5Dict][key]']").InnerText);

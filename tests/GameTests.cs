@@ -98,10 +98,21 @@ static class G
 		return list;
 	}
 
+	/// <summary>
+	/// The server's data file, read with write sharing: the server saves it on its own thread, and Mono
+	/// refuses that save, after emptying the file, while the file is open here without it.
+	/// </summary>
 	public static string Server()
 	{
 		string file = Path.Combine(Play.DataDir, "server.xml");
-		return File.Exists(file) ? File.ReadAllText(file) : "";
+		if (!File.Exists(file))
+		{
+			return "";
+		}
+		using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+		{
+			return reader.ReadToEnd();
+		}
 	}
 
 	/// <summary>
