@@ -55,6 +55,7 @@ public class PlayGames : MonoBehaviour
         else
         {
             PlayGamesPlatform.Instance.SignOut();
+            DalrilinPrefs.Bool["PlayGamesAuth", false] = false;
             SetLoggedIn(false);
         }
     }

@@ -105,7 +105,9 @@ public class AdMobBanner : MonoBehaviour
 	void OnDestroy ()
 	{
 #if UNITY_ANDROID
-		adMobBanner.Call("destroy");
+		// Without an ad unit id Awake made no banner.
+		if (adMobBanner != null)
+			adMobBanner.Call("destroy");
 #endif
 	}
 	

@@ -33,7 +33,9 @@ public class AdMobInterstitial : MonoBehaviour
 	public static void Show ()
 	{
 #if UNITY_ANDROID
-		adMobInterstitial.CallStatic("show");
+		// Without an ad unit id Initialize made no interstitial, so there is nothing to show.
+		if (adMobInterstitial != null)
+			adMobInterstitial.CallStatic("show");
 #endif
 	}
 }

@@ -21,17 +21,11 @@ public class DalrilinAnalytics : DalrilinSingleton<DalrilinAnalytics> {
     /// Events not yet confirmed sent. Every change is written back to prefs.
     /// </summary>
     List<LogEvent> log;
-    /// <summary>
-    /// Events in the request being sent. They are removed from the log only after a successful
-    /// post.
-    /// </summary>
-    List<LogEvent> pending;
 
     public float timeBuffer = 10f;
 
     void Awake () {
         log = (List<LogEvent>) DalrilinPrefs.Object["DalrilinAnalytics:Log", new List<LogEvent>()];
-        pending = new List<LogEvent>();
         StartCoroutine(AutoFlushCoroutine());
     }
 
@@ -95,13 +89,20 @@ public class DalrilinAnalytics : DalrilinSingleton<DalrilinAnalytics> {
     
     IEnumerator RequestAnalyticsCoroutine () {
         DalrilinRequest req = new DalrilinRequest();
+        // Events in this request. Each flush keeps its own list, so only a successful post removes
+        // them from the log, and only the events that post carried.
+        List<LogEvent> pending = new List<LogEvent>();
         for (int i = 0; i < log.Count; i++) {
             string message = log[i].message;
+            // Two events with the same name would write to the same fields, so a later one waits
+            // in the log for the next flush.
+            if (pending.Exists(delegate (LogEvent sent) { return sent.message == message; })) {
+                continue;
+            }
             pending.Add(log[i]);
             if (log[i].keys == null) {
                 // An event with no payload is sent as e[name]=time. An event with a payload sends
-                // its time under e[name][t] and each key under e[name][key]. Two events with the
-                // same name in one batch write to the same fields.
+                // its time under e[name][t] and each key under e[name][key].
                 req["e[" + message + "]"] = log[i].timestamp.ToString();
             } else {
                 req["e[" + message + "][t]"] = log[i].timestamp.ToString();
@@ -118,7 +119,6 @@ public class DalrilinAnalytics : DalrilinSingleton<DalrilinAnalytics> {
                 log.Remove(pending[i]);
             }
             DalrilinPrefs.Object["DalrilinAnalytics:Log"] = log;
-            pending.Clear();
             if (Debug.isDebugBuild) {
                 Debug.Log("DalrilinAnalytics: Logged.");
             }

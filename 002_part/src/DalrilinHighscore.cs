@@ -310,7 +310,10 @@ public class DalrilinHighscore : DalrilinSingleton<DalrilinHighscore>
 		while(true)
 		{
 			yield return new WaitForSeconds(refreshInterval);
-			StartCoroutine(RequestHighscoresCoroutine());
+			if(refreshInterval > 0)
+			{
+				StartCoroutine(RequestHighscoresCoroutine());
+			}
 		}
 	}
 
@@ -363,12 +366,20 @@ public class DalrilinHighscore : DalrilinSingleton<DalrilinHighscore>
 				if(i == 0)
 				{
 					IsReady = true;
-					data.Clear();
 				}
 
 				XmlElement xml = req.Xml;
 
-				data.Add(new ModeData());
+				// Each mode's entry is replaced in place, so the other modes stay readable while
+				// this refresh waits on their requests.
+				if(i < data.Count)
+				{
+					data[i] = new ModeData();
+				}
+				else
+				{
+					data.Add(new ModeData());
+				}
 				data[i].mode = gameModes[i];
 				data[i].player = new ModeData.PlayerData();
 				data[i].player.place = int.Parse(xml["place"].InnerText);

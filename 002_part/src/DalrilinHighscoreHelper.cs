@@ -26,11 +26,13 @@ public class DalrilinHighscoreHelper : MonoBehaviour
     public Color playerScoreColor       = Color.white;
 
     private readonly List<System.Action> _tabClickHandlers = new List<System.Action>();
+    private Vector3 _statusPosition;
 
     private void Awake()
     {
         player.text = string.Empty;
         status.text = string.Empty;
+        _statusPosition = status.transform.localPosition;
         // The template row is hidden and taken out of the layout so it only serves as a source for
         // clones and never shows as an empty entry.
         sampleRow.gameObject.SetActive( false );
@@ -98,8 +100,9 @@ public class DalrilinHighscoreHelper : MonoBehaviour
     {
         status.anchor = TextAnchor.MiddleLeft;
         // The status is left-anchored and shifted so the growing dots do not move the text
-        // sideways; the shift is undone once the attempts run out.
-        status.transform.localPosition -= new Vector3( 1.7f * status.scale.x, 0f, 0f );
+        // sideways; the shift is undone once the attempts run out. It is taken from the first
+        // position, so a connect that ends early or is stopped does not add to it.
+        status.transform.localPosition = _statusPosition - new Vector3( 1.7f * status.scale.x, 0f, 0f );
 
         status.text = "Connecting";
         // Four one-second attempts give "Connecting...." before the failure message appears.
@@ -115,7 +118,7 @@ public class DalrilinHighscoreHelper : MonoBehaviour
         }
 
         status.anchor = TextAnchor.MiddleCenter;
-        status.transform.localPosition += new Vector3( 1.7f * status.scale.x, 0f, 0f );
+        status.transform.localPosition = _statusPosition;
 
         status.text = "Can't connect.\r\nCheck your internet connection.";
         // Keeps waiting after the failure message and clears it once the service becomes ready.
@@ -143,7 +146,6 @@ public class DalrilinHighscoreHelper : MonoBehaviour
         for ( int i = 0; i < DalrilinHighscore.Mode[modeIndex].Ranking.Count; i++ )
         {
             tk2dUILayout row, rowClone;
-            // Rows left over from a longer ranking are not removed here.
             if ( i >= ranking.ContentLayoutContainer.layoutItems.Count )
             {
                 rowClone = Instantiate( sampleRow ) as tk2dUILayout;
@@ -168,6 +170,14 @@ public class DalrilinHighscoreHelper : MonoBehaviour
 
             // One row per frame spreads the cloning and text updates over several frames.
             yield return null;
+        }
+
+        // Rows left over from a longer ranking are removed, so no row shows another mode's data.
+        while ( ranking.ContentLayoutContainer.layoutItems.Count > DalrilinHighscore.Mode[modeIndex].Ranking.Count )
+        {
+            tk2dUILayout extra = ranking.ContentLayoutContainer.layoutItems[ranking.ContentLayoutContainer.layoutItems.Count - 1].layout;
+            ranking.ContentLayoutContainer.RemoveLayout( extra );
+            Destroy( extra.gameObject );
         }
     }
 

@@ -7,7 +7,7 @@ public class DalrilinNet : DalrilinSingleton<DalrilinNet>
 {
 	public string applicationId = null;
 	public string secretKey = null;
-	public string apiURL = "http://api.dorvolia.com/";
+	public string apiURL = "https://api.dorvolia.com/";
 	public float timeRetry = 10.0f;
 
 	internal static bool IsIdentified { get; private set; }

@@ -69,7 +69,8 @@ public class DalrilinPopup : MonoBehaviour
 
 	private void Awake()
 	{
-		popups.Add(name, this);
+		// A reloaded scene's pop-up takes the place of the destroyed one.
+		popups[name] = this;
 	}
 
 	private IEnumerator ShowCoroutine(float duration)

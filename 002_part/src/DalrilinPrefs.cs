@@ -123,7 +123,8 @@ public class DalrilinPrefs : DalrilinSingleton<DalrilinPrefs>
 	{
 		lock(syncLock)
 		{
-			FileStream file = File.Open(filePath, FileMode.Create, FileAccess.Write, FileShare.None);
+			// Ciphered in memory first, so a failed serialization leaves the last saved file as it was.
+			MemoryStream file = new MemoryStream();
 			CryptoStream cs = new CryptoStream(file, rijndael.CreateEncryptor(rijndael.Key, rijndael.IV), CryptoStreamMode.Write);
 			BinaryFormatter serializer = new BinaryFormatter();
 			
@@ -131,6 +132,7 @@ public class DalrilinPrefs : DalrilinSingleton<DalrilinPrefs>
 			{
 				serializer.Serialize(cs, prefsData);
 				cs.FlushFinalBlock();
+				File.WriteAllBytes(filePath, file.ToArray());
 			}
 			catch(Exception e)
 			{
@@ -220,14 +222,16 @@ public class DalrilinPrefs : DalrilinSingleton<DalrilinPrefs>
 
 			if(dirty)
 			{
-				DalrilinPrefs.Instance.Save(DalrilinPrefs.Instance.data, path);
+				// Cleared before the write, so a change made during it is saved next time.
 				dirty = false;
+				DalrilinPrefs.Instance.Save(DalrilinPrefs.Instance.data, path);
 			}
 
 			if(sharedDirty)
 			{
-				DalrilinPrefs.Instance.Save(DalrilinPrefs.Instance.sharedData, sharedPath);
+				// Cleared before the write, so a change made during it is saved next time.
 				sharedDirty = false;
+				DalrilinPrefs.Instance.Save(DalrilinPrefs.Instance.sharedData, sharedPath);
 			}
 		}
 	}
@@ -246,7 +250,10 @@ public class DalrilinPrefs : DalrilinSingleton<DalrilinPrefs>
 		
 		path = Application.persistentDataPath + "/" + fileName;
 		
-		string sharedDir = path.Remove(path.IndexOf("com.")) + "/com." + publisher + ".shared";
+		// The shared folder sits beside the app's "com." folder, or beside the data folder where the
+		// path has none.
+		int appDir = path.IndexOf("com.");
+		string sharedDir = (appDir < 0 ? Path.GetDirectoryName(Application.persistentDataPath) : path.Remove(appDir)) + "/com." + publisher + ".shared";
 		if(!Directory.Exists(sharedDir))
 		{
 			Directory.CreateDirectory(sharedDir);
@@ -376,7 +383,10 @@ public class DalrilinPrefs : DalrilinSingleton<DalrilinPrefs>
 				{
 					if(DalrilinPrefs.Instance.sharedData.Contains(key))
 					{
-						DalrilinPrefs.Instance.sharedData[key] = value;
+						lock(DalrilinPrefs.syncLock)
+						{
+							DalrilinPrefs.Instance.sharedData[key] = value;
+						}
 					}
 					else
 					{
@@ -414,7 +424,10 @@ public class DalrilinPrefs : DalrilinSingleton<DalrilinPrefs>
 			{
 				if(DalrilinPrefs.Instance.data.Contains(key))
 				{
-					DalrilinPrefs.Instance.data[key] = value;
+					lock(DalrilinPrefs.syncLock)
+					{
+						DalrilinPrefs.Instance.data[key] = value;
+					}
 				}
 				else
 				{

@@ -63,7 +63,7 @@ public class DalrilinScene : MonoBehaviour
 	
 	/// <summary>
 	/// The static fields are shared by every instance, so only the first instance that wakes up
-	/// drives preloading. Later loaders only register.
+	/// with a list drives preloading. Later loaders only register.
 	/// </summary>
 	void Awake()
 	{
@@ -71,7 +71,7 @@ public class DalrilinScene : MonoBehaviour
 		if (scenesToPreLoad.Length == 0) Register();
 		
 		// avoid invoking coroutine more than once
-		if (!preloaded)
+		if (!preloaded && scenesToPreLoad.Length > 0)
 		{
             // Set before the coroutine starts, so a scene loaded by that coroutine does not start
             // a second load pass when it wakes.

@@ -181,11 +181,16 @@ public class tk2dUIColorItem : tk2dUIBaseItemControl
 	}
 
     /// <summary>
-    /// Only the flag changes; the handlers hooked in OnEnable keep the old choice until the
-    /// component is enabled again.
+    /// While enabled, the handlers are hooked again for the new choice, so OnDisable removes the
+    /// ones that are attached.
     /// </summary>
     public void InternalSetUseOnReleaseInsteadOfOnUp(bool state)
     {
+        bool hooked = enabled && gameObject.activeInHierarchy;
+        if (hooked)
+            OnDisable();
         this.useOnReleaseInsteadOfOnUp = state;
+        if (hooked)
+            OnEnable();
     }
 }
