@@ -39,8 +39,47 @@ public class FreshStart : MarshalByRefObject
 	}
 }
 
+/// <summary>In a new app domain no scene has woken and no interstitial is initialised.</summary>
+public class FreshStatics : MarshalByRefObject
+{
+	public string Scenes()
+	{
+		foreach (string scene in new[] { "F10Empty", "F10Listed" })
+		{
+			string name = scene;
+			Host.RegisterScene(name, delegate { new GameObject(name).AddComponent<DalrilinScene>().scenesToPreLoad = new string[0]; });
+		}
+		Host.RegisterScene("F10Loader", delegate { new GameObject("F10Loader").AddComponent<DalrilinScene>().scenesToPreLoad = new[] { "F10Listed" }; });
+		Host.LoadScene("F10Empty");
+		Application.LoadLevelAdditive("F10Loader");
+		Fw.Frames(5);
+		return DalrilinScene.Progress + " " + (GameObject.Find("/F10Listed") != null);
+	}
+
+	public string Interstitial()
+	{
+		Fw.Listen();
+		AdMobInterstitial.Initialize("", false);
+		AdMobInterstitial.Show();
+		return Fw.Logged("Missing Ad Unit ID") + " " + Fw.Logged("show()");
+	}
+}
+
 public class FrameworkFaultTests
 {
+	static string Fresh(Func<FreshStatics, string> call)
+	{
+		var domain = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
+		try
+		{
+			return call((FreshStatics)domain.CreateInstanceAndUnwrap(typeof(FreshStatics).Assembly.FullName, typeof(FreshStatics).FullName));
+		}
+		finally
+		{
+			AppDomain.Unload(domain);
+		}
+	}
+
 	[Fact]
 	public void F1_Clear_EmptiesLocalOnly_SharedClearEmptiesShared()
 	{
@@ -74,6 +113,34 @@ public class FrameworkFaultTests
 			}
 			DalrilinPrefs.Save();
 		}
+	}
+
+	[Fact]
+	public void F1_FailedSave_KeepsTheLastSavedFile()
+	{
+		Play.Load("2-LevelSelect");
+		DalrilinPrefs.Int["F1:Saved"] = 5;
+		DalrilinPrefs.Save();
+		DalrilinPrefs.Object["F1:Unserializable"] = new { F1 = 1 };
+		DalrilinPrefs.Save();
+		DalrilinPrefs.Load();
+		Assert.Equal(5, DalrilinPrefs.Int["F1:Saved"]);
+		Assert.Null(DalrilinPrefs.Object["F1:Unserializable"]);
+	}
+
+	[Fact]
+	public void F1_SetWhileSaving_SavesWithoutError()
+	{
+		Play.Load("2-LevelSelect");
+		Fw.Listen();
+		DalrilinPrefs.Int["F1:Busy"] = 0;
+		var saver = new Thread(delegate() { for (int i = 0; i < 300; i++) DalrilinPrefs.Save(); });
+		saver.Start();
+		for (int n = 1; saver.IsAlive; n++)
+		{
+			DalrilinPrefs.Int["F1:Busy"] = n;
+		}
+		Assert.False(Fw.Logged("Exception"));
 	}
 
 	[Fact]
@@ -123,7 +190,7 @@ public class FrameworkFaultTests
 	}
 
 	/// <summary>Another player, straight through the server's API.</summary>
-	static void Seed(string udid, string scores)
+	internal static void Seed(string udid, string scores)
 	{
 		foreach (string path in new[] { "identify", "scores/submit" })
 		{
@@ -178,6 +245,41 @@ public class FrameworkFaultTests
 	}
 
 	[Fact]
+	public void F4_Refresh_KeepsEveryModeReadableWhileItRuns()
+	{
+		Play.Load("2-LevelSelect");
+		Play.Until(delegate { return DalrilinHighscore.IsReady && Fw.Position("endless") > 0; });
+		Fw.Listen();
+		DalrilinHighscore.Refresh();
+		Play.Until(delegate { return DalrilinHighscore.Mode["endless"].Player.Position > 0 && Fw.Logged("endless request: OK."); });
+	}
+
+	[Fact]
+	public void F4_RefreshIntervalZero_StopsAutoRefreshing()
+	{
+		Play.Load("2-LevelSelect");
+		Play.Until(delegate { return DalrilinHighscore.IsReady; });
+		var highscore = DalrilinHighscore.Instance;
+		Fw.Listen();
+		highscore.refreshInterval = 0f;
+		Time.timeScale = 1000f;
+		try
+		{
+			for (int i = 0; i < 400; i++)
+			{
+				Host.Frame(Play.Frame);
+				Thread.Sleep(2);
+			}
+		}
+		finally
+		{
+			highscore.refreshInterval = 3600f;
+			Time.timeScale = 1f;
+		}
+		Assert.False(Fw.Logged("request: OK."));
+	}
+
+	[Fact]
 	public void F5_FailedFlushKeepsEvents_GoodFlushRemovesOnlySent()
 	{
 		Play.Load("2-LevelSelect");
@@ -207,6 +309,49 @@ public class FrameworkFaultTests
 			net.apiURL = url;
 			Time.timeScale = 1f;
 		}
+	}
+
+	[Fact]
+	public void F5_OverlappingFlushesAndSameNamedEvents_LoseNoEvent()
+	{
+		Play.Load("2-LevelSelect");
+		Fw.Identified();
+		var net = DalrilinNet.Instance;
+		string url = net.apiURL;
+		Time.timeScale = 0f;
+		try
+		{
+			Fw.Listen();
+			DalrilinAnalytics.Log("F5First");
+			DalrilinAnalytics.Flush();
+			DalrilinAnalytics.Log("F5Second");
+			net.apiURL = Fw.ClosedUrl();
+			DalrilinAnalytics.Flush();
+			net.apiURL = url;
+			Play.Until(delegate { return Fw.Logged("Logged.") && Fw.Logged("Failed to send event data"); });
+			DalrilinAnalytics.Log("F5Twice", new Dictionary<string, string> { { "n", "1" } });
+			DalrilinAnalytics.Log("F5Twice", new Dictionary<string, string> { { "n", "2" } });
+			for (int i = 0; i < 2; i++)
+			{
+				Fw.Listen();
+				DalrilinAnalytics.Flush();
+				Play.Until(delegate { return Fw.Logged("Logged."); });
+			}
+		}
+		finally
+		{
+			net.apiURL = url;
+			Time.timeScale = 1f;
+		}
+		var data = new System.Xml.XmlDocument();
+		data.LoadXml(G.Server());
+		Assert.NotNull(data.SelectSingleNode("//event[@key='e[F5Second]']"));
+		var twice = new List<string>();
+		foreach (System.Xml.XmlNode node in data.SelectNodes("//event[@key='e[F5Twice][n]']"))
+		{
+			twice.Add(node.InnerText);
+		}
+		Assert.Equal(new[] { "1", "2" }, twice);
 	}
 
 	/// <summary>"A" AdMob, "T" TapForTap or "-" none, once no Chartboost one is cached.</summary>
@@ -320,6 +465,29 @@ public class FrameworkFaultTests
 			Time.timeScale = 1f;
 			AudioListener.pause = false;
 		}
+	}
+
+	[Fact]
+	public void F7_InterstitialWithoutId_ShowsNothing()
+	{
+		Assert.Equal("True False", Fresh(delegate(FreshStatics fresh) { return fresh.Interstitial(); }));
+	}
+
+	[Fact]
+	public void F9_ReloadedScenePopup_TakesThePlaceOfTheOldOne()
+	{
+		Host.RegisterScene("F9Scene", delegate { new GameObject("F9Reloaded").AddComponent<DalrilinPopup>(); });
+		Play.Load("F9Scene");
+		Play.Load("F9Scene");
+		DalrilinPopup.Hide("F9Reloaded");
+		Play.Run(0.6f);
+		Assert.Null(GameObject.Find("/F9Reloaded"));
+	}
+
+	[Fact]
+	public void F10_SceneWithoutListWakingFirst_LeavesPreloadToTheLoader()
+	{
+		Assert.Equal("1 True", Fresh(delegate(FreshStatics fresh) { return fresh.Scenes(); }));
 	}
 
 	static Color ColorOf(Component target)

@@ -89,6 +89,22 @@ public class GameFaultTests
 		}
 	}
 
+	[Fact]
+	public void G5_Highscores_ShorterRankingDropsTheLongerOnesRows()
+	{
+		G.Ready();
+		FrameworkFaultTests.Seed("g5-first", "&classic=0");
+		FrameworkFaultTests.Seed("g5-second", "&classic=0");
+		DalrilinHighscore.Refresh();
+		Play.Until(() => DalrilinHighscore.IsReady && DalrilinHighscore.Mode["classic"].Ranking.Count >= 2);
+		int classic = DalrilinHighscore.Mode["classic"].Ranking.Count, endless = DalrilinHighscore.Mode["endless"].Ranking.Count;
+		Assert.True(endless < classic);
+		Play.Load("1-Menu");
+		Play.Until(() => GameObject.Find(G.Highscores + "Ranking/Content/Row" + classic) != null);
+		Play.Tap(G.Highscores + "EndlessTab");
+		Play.Until(() => GameObject.Find(G.Highscores + "Ranking/Content/Row" + (endless + 1)) == null);
+	}
+
 	[Theory]
 	[InlineData("Mary Ann Lee", "Mary Ann L.")]
 	[InlineData("Ann", "A.")]
