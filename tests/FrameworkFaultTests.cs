@@ -277,6 +277,8 @@ public class FrameworkFaultTests
 			Time.timeScale = 1f;
 		}
 		Assert.False(Fw.Logged("request: OK."));
+		// Back on an interval, the next pass refreshes at once.
+		Play.Until(delegate { return Fw.Logged("endless request: OK."); });
 	}
 
 	[Fact]
@@ -289,8 +291,15 @@ public class FrameworkFaultTests
 		Time.timeScale = 0f;
 		try
 		{
-			DalrilinAnalytics.Log("F5Kept");
 			var log = (IList)DalrilinPrefs.Object["DalrilinAnalytics:Log"];
+			// Same-named events that other tests left go one a flush.
+			while (log.Count > 0)
+			{
+				Fw.Listen();
+				DalrilinAnalytics.Flush();
+				Play.Until(delegate { return Fw.Logged("Logged."); });
+			}
+			DalrilinAnalytics.Log("F5Kept");
 			int count = log.Count;
 			Fw.Listen();
 			net.apiURL = Fw.ClosedUrl();
