@@ -151,7 +151,7 @@ public class DalrilinAd : DalrilinSingleton<DalrilinAd>, ITapForTapInterstitial 
         if (Instance.interstitialInterval < 60 * 10) {
             // Once at or above 600 seconds, the pause no longer grows. The last step takes it from
             // 467 to 660.
-            Instance.interstitialInterval = (int) Mathf.RoundToInt(Instance.interstitialInterval * Mathf.Sqrt(2f));
+            Instance.interstitialInterval = Mathf.RoundToInt(Instance.interstitialInterval * Mathf.Sqrt(2f));
         }
 
         if (Instance.interstitialRatioCount < Instance.adMobInterstitialRatio) {

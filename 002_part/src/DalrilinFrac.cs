@@ -7,8 +7,7 @@ public static class DalrilinFrac
 {
 	public static float Linear(float time, float duration)
 	{
-		float t = Mathf.Clamp(time / duration, 0, 1);
-		return t;
+		return Mathf.Clamp(time / duration, 0, 1);
 	}
 	
 	public static float Acceleration(float time, float duration)

@@ -15,8 +15,7 @@ public static class DateTimeExt
 
     public static DateTime FromUnixTime( int time )
     {
-        DateTime result = Epoch.AddSeconds( time );
-        return result;
+        return Epoch.AddSeconds( time );
     }
 
     public static int ToUnixTime( this DateTime self )
