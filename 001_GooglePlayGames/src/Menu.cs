@@ -194,7 +194,7 @@ public class Menu : MonoBehaviour
 		if (contentContainer.localPosition.y >= 1670f) {
 			dotsText.color = new Color(1f, 1f, 1f, 0f);	
 		} else {
-			dotsText.color = new Color(1f, 1f, 1f, 1f);		
+			dotsText.color = Color.white;		
 		}
 	}
 

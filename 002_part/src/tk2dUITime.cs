@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class tk2dUITime
 {
-    private static float _deltaTime = 0.0166666675f;
+    private static float _deltaTime = 1.0f / 60.0f;
     private static double lastRealTime = 0;
     
     public static float deltaTime { get { return _deltaTime; } }

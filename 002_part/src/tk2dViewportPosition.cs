@@ -7,8 +7,8 @@ using UnityEngine;
 [ExecuteInEditMode]
 class tk2dViewportPosition : MonoBehaviour
 {
-    public Vector3 positionViewport = new Vector3(0,0,0);
-    public Vector3 positionOffset = new Vector3(0,0,0);
+    public Vector3 positionViewport = Vector3.zero;
+    public Vector3 positionOffset = Vector3.zero;
 
     public bool UpdateEachFrame = true;
 
