@@ -78,7 +78,7 @@ public class Nut : MonoBehaviour
         Vector3 targetPosition = new Vector3(-40, 0, -1);
         Quaternion targetRotation = Quaternion.Euler(0, 0, 90);
         Vector3 currentPosition = transform.localPosition;
-        Quaternion currenRotation = transform.localRotation;
+        Quaternion currentRotation = transform.localRotation;
 
         float duration = 1f;
         float lerpTime = 0;
@@ -88,7 +88,7 @@ public class Nut : MonoBehaviour
             float lerpFrac = Mathf.Clamp(lerpTime / duration, 0f, 1f);
             lerpFrac *= (2 - lerpFrac);
             transform.localPosition = Vector3.Lerp(currentPosition, targetPosition, lerpFrac);
-            transform.localRotation = Quaternion.Lerp(currenRotation, targetRotation, lerpFrac);
+            transform.localRotation = Quaternion.Lerp(currentRotation, targetRotation, lerpFrac);
             yield return null;
         }
 

@@ -20,8 +20,8 @@ public class DalrilinLerp : MonoBehaviour
 	{
 		// Stop on the returned instance affects only this tween, not other tweens on the same
 		// object.
-		DalrilinLerp sl = target.gameObject.AddComponent<DalrilinLerp>();
-		return sl.BeginMove(target, from, to, type, duration, ignoreZ, timeIndependant);
+		DalrilinLerp lerp = target.gameObject.AddComponent<DalrilinLerp>();
+		return lerp.BeginMove(target, from, to, type, duration, ignoreZ, timeIndependant);
 	}
 	
 	public static Coroutine Colorize(object target, Color from, Color to, Type type, float duration, bool timeIndependant)
@@ -29,8 +29,8 @@ public class DalrilinLerp : MonoBehaviour
 		// The target must be a Component; its GameObject hosts the tween. Only tk2dBaseSprite,
 		// tk2dTextMesh, SpriteRenderer and TextMesh are animated. Any other component finishes at
 		// once without a colour change.
-		DalrilinLerp sl = (target as Component).gameObject.AddComponent<DalrilinLerp>();
-		return sl.BeginColorize(target, from, to, type, duration, timeIndependant);
+		DalrilinLerp lerp = (target as Component).gameObject.AddComponent<DalrilinLerp>();
+		return lerp.BeginColorize(target, from, to, type, duration, timeIndependant);
 	}
 	
 	public Coroutine BeginMove(Transform target, Vector3 from, Vector3 to, Type type, float duration, bool ignoreZ, bool timeIndependant)
